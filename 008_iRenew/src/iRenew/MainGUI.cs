@@ -561,7 +561,7 @@ namespace iRenew
                     return;
 
                 EFileTypes fileType = _determineFileType(dffea.FileDetails.FileName);
-                if (fileType == EFileTypes.NONE)
+                if (fileType == EFileTypes.UNKNOWN)
                 {
                     return;
                 }
@@ -589,10 +589,10 @@ namespace iRenew
                     int maxSize = 90000;
                     switch (fileType)
                     {
-                        case EFileTypes.AUDIOVIDEO:
+                        case EFileTypes.M4A:
                             maxSize = 900000;
                             break;
-                        case EFileTypes.AUDIOONLY:
+                        case EFileTypes.MP3:
                             maxSize = 90000;
                             break;
                     }
@@ -657,8 +657,8 @@ namespace iRenew
         }
 
         /// <summary>
-        /// The suffix match is case-insensitive and needs no dot. m4a, m4p and m4v map to
-        /// AUDIOVIDEO; mp3 and every other name map to AUDIOONLY.
+        /// The suffix match is case-insensitive and needs no dot. m4a, m4p and m4v map to M4A; mp3
+        /// and every other name map to MP3.
         /// </summary>
         private EFileTypes _determineFileType(string fileName)
         {
@@ -666,14 +666,14 @@ namespace iRenew
                 fileName.ToLower().EndsWith("m4p") ||
                 fileName.ToLower().EndsWith("m4v"))
             {
-                return EFileTypes.AUDIOVIDEO;
+                return EFileTypes.M4A;
             }
             else if (fileName.ToLower().EndsWith("mp3"))
             {
-                return EFileTypes.AUDIOONLY;
+                return EFileTypes.MP3;
             }
 
-            return EFileTypes.AUDIOONLY;
+            return EFileTypes.MP3;
         }
 
         private void _updateFoundCount()

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Security;
+using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;
 
 namespace was.ipod.io
@@ -84,6 +85,42 @@ namespace was.ipod.io
         public int Handle
         {
             get { return 1; } 
+        }
+
+        /// <summary>
+        /// Opens the volume \\.\X: for reading, closing any handle held before, then reads its
+        /// geometry and boot sector. False when the volume cannot be opened or read.
+        /// </summary>
+        public bool OpenLogicalDrive(string driveLetter)
+        {
+            if (_deviceHandle != null && !_deviceHandle.IsClosed)
+            {
+                ClosePhysicalDrive();
+            }
+            _deviceHandle = ExternalMethods.CreateFile(@"\\.\" + driveLetter + ":", FileAccess.Read, FileShare.ReadWrite,
+                IntPtr.Zero, FileMode.Open, 0, IntPtr.Zero);
+            if (_deviceHandle.IsInvalid)
+            {
+                return false;
+            }
+
+            int size = Marshal.SizeOf(typeof(DISK_GEOMETRY_EX));
+            IntPtr geometry = Marshal.AllocHGlobal(size);
+            try
+            {
+                int read = 0;
+                if (!ExternalMethods.DeviceIoControl(_deviceHandle, ExternalMethods.IOCTL_DISK_GET_DRIVE_GEOMETRY_EX,
+                    IntPtr.Zero, 0, geometry, size, out read, IntPtr.Zero))
+                {
+                    return false;
+                }
+                _diskGeometry = (DISK_GEOMETRY_EX)Marshal.PtrToStructure(geometry, typeof(DISK_GEOMETRY_EX));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(geometry);
+            }
+            return _readBootSectorParameters() && BytesPerSector > 0;
         }
 
         /// <summary>

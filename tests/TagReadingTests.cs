@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using was.iRenew.mdextract;
+using Xunit;
+
+namespace Tests
+{
+    public class TagReadingTests
+    {
+        /// <summary>An ID3v2 header holding the given text frames (ISO-8859-1 text).</summary>
+        internal static byte[] Id3Header(int version, params string[] idAndText)
+        {
+            List<byte> bytes = new List<byte>(Encoding.ASCII.GetBytes("ID3"));
+            bytes.AddRange(new byte[] { (byte)version, 0, 0, 0, 0, 2, 0 });
+            for (int i = 0; i < idAndText.Length; i += 2)
+            {
+                byte[] text = Encoding.GetEncoding("iso-8859-1").GetBytes(idAndText[i + 1]);
+                int size = text.Length + 1;
+                bytes.AddRange(Encoding.ASCII.GetBytes(idAndText[i]));
+                if (version >= 3)
+                    bytes.AddRange(new byte[] { 0, 0, (byte)(size >> 7), (byte)(size & 127), 0, 0 });
+                else
+                    bytes.AddRange(new byte[] { 0, (byte)(size >> 8), (byte)size });
+                bytes.Add(0);
+                bytes.AddRange(text);
+            }
+            bytes.AddRange(new byte[64]);
+            return bytes.ToArray();
+        }
+
+        /// <summary>An M4A header: ftyp atom, then ©nam, ©ART and ©alb atoms with data atoms.</summary>
+        internal static byte[] M4aHeader(string name, string artist, string album)
+        {
+            Encoding latin = Encoding.GetEncoding("iso-8859-1");
+            List<byte> bytes = new List<byte>();
+            bytes.AddRange(new byte[] { 0, 0, 0, 0x14 });
+            bytes.AddRange(latin.GetBytes("ftypM4A \0\0\0\0M4A "));
+            foreach (string[] atom in new[] { new[] { "nam", name }, new[] { "ART", artist }, new[] { "alb", album } })
+            {
+                byte[] text = Encoding.UTF8.GetBytes(atom[1]);
+                bytes.AddRange(_bigEndian(24 + text.Length));
+                bytes.AddRange(latin.GetBytes("\u00a9" + atom[0]));
+                bytes.AddRange(_bigEndian(16 + text.Length));
+                bytes.AddRange(latin.GetBytes("data"));
+                bytes.AddRange(new byte[] { 0, 0, 0, 1, 0, 0, 0, 0 });
+                bytes.AddRange(text);
+            }
+            return bytes.ToArray();
+        }
+
+        private static byte[] _bigEndian(int value)
+        {
+            return new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+        }
+
+        [Fact]
+        public void ExtractMetaData_ReadsNameArtistAlbumFromId3v23()
+        {
+            byte[] header = Id3Header(3, "TIT2", "Morning Song", "TPE1", "The Band", "TALB", "First Album");
+
+            FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.MP3);
+
+            Assert.Equal("Morning Song", fmd.Name);
+            Assert.Equal("The Band", fmd.Artist);
+            Assert.Equal("First Album", fmd.Album);
+        }
+
+        [Fact]
+        public void ExtractMetaData_ReadsNameArtistAlbumFromM4aAtoms()
+        {
+            byte[] header = M4aHeader("Evening Tune", "Other Artist", "Second Album");
+
+            FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.M4A);
+
+            Assert.Equal("Evening Tune", fmd.Name);
+            Assert.Equal("Other Artist", fmd.Artist);
+            Assert.Equal("Second Album", fmd.Album);
+        }
+
+        [Fact]
+        public void IsValidHeader_ChecksTheHeaderOfItsOwnType()
+        {
+            string id3 = Encoding.GetEncoding("iso-8859-1").GetString(Id3Header(3, "TIT2", "x"));
+            string m4a = Encoding.GetEncoding("iso-8859-1").GetString(M4aHeader("a", "b", "c"));
+
+            Assert.True(MDExtract.IsValidHeader(id3, EFileTypes.MP3));
+            Assert.True(MDExtract.IsValidHeader(m4a, EFileTypes.M4A));
+            Assert.False(MDExtract.IsValidHeader(id3, EFileTypes.M4A));
+            Assert.False(MDExtract.IsValidHeader(m4a, EFileTypes.MP3));
+            Assert.False(MDExtract.IsValidHeader(null, EFileTypes.MP3));
+        }
+    }
+}
