@@ -413,6 +413,9 @@ namespace iRenew
             _deviceSearchThread = new Thread(new ThreadStart(_findIPod));
             _deviceSearchThread.Priority = ThreadPriority.Normal;
             _deviceSearchThread.Name = "iPodFind Thread";
+            // A background thread, so that closing the window before a player is found ends the
+            // program.
+            _deviceSearchThread.IsBackground = true;
 
             _deviceSearchThread.Start();
         }
