@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Tests
 {
@@ -36,6 +38,30 @@ namespace Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>
+        /// Runs the click while a timer closes the dialog titled so that it opens; gives the texts
+        /// of the dialog's controls, or null when none opened.
+        /// </summary>
+        public static string CloseDialog(string title, Action click)
+        {
+            string texts = null;
+            Timer closer = new Timer();
+            closer.Interval = 100;
+            closer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == title);
+                if (dialog != null)
+                {
+                    texts = string.Join(" ", dialog.Controls.Cast<Control>().Select(control => control.Text));
+                    dialog.Close();
+                }
+            };
+            closer.Start();
+            click();
+            closer.Stop();
+            return texts;
         }
 
         public static void Wait(int ms)

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Windows.Forms;
 using iRenew;
 using Xunit;
@@ -52,23 +51,11 @@ namespace Tests
             using (MainGUI gui = new MainGUI())
             {
                 gui.Show();
-                About shown = null;
-                Timer closer = new Timer();
-                closer.Interval = 100;
-                closer.Tick += delegate
-                {
-                    shown = Application.OpenForms.OfType<About>().FirstOrDefault();
-                    if (shown != null)
-                        shown.Close();
-                };
-                closer.Start();
-
                 Message about = Message.Create(gui.Handle, 0x112, new IntPtr(0x100), IntPtr.Zero);
-                Gui.Call(gui, "WndProc", about);
 
-                closer.Stop();
-                Assert.NotNull(shown);
-                Assert.Contains("Version", shown.Controls.OfType<Label>().Single().Text);
+                string texts = Gui.CloseDialog("About...", () => Gui.Call(gui, "WndProc", about));
+
+                Assert.Contains("Version", texts);
                 gui.Close();
             }
         }

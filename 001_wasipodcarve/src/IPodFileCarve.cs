@@ -381,7 +381,7 @@ namespace was.ipod.carve
                     mapEntry._ipodIO.RecoverBytes(offest, (dwSectorSize - 1) * mapEntry._ipodIO.BytesPerSector, ref fs);
                     //write out 
                     suc = ((int)dwSectorSize - 1) * (int)mapEntry._ipodIO.BytesPerSector;
-                    bBuffer = mapEntry._ipodIO.ReadSector((dwSectorSize), 1);
+                    bBuffer = mapEntry._ipodIO.ReadSector(offest + dwSectorSize - 1, 1);
                     bw.Write(bBuffer, 0, fileDetail.Size - suc);
                 }
                
