@@ -50,8 +50,14 @@ m4a "$t/TRAK0003.M4A" "Cold River" "Gamma Trio" "Third Stone" 20011
 filler 5 3333 > "$t/NOID0004.MP3"
 mp3 "$out/KEEP0005.MP3" "Kept Song" "Delta" "Kept Album" 4001
 
-mmd -i "$img" ::/iPod_Control ::/iPod_Control/iTunes ::/iPod_Control/Music ::/iPod_Control/Music/F00 ::/iPod_Control/Music/F01
+mmd -i "$img" ::/iPod_Control ::/iPod_Control/iTunes ::/iPod_Control/Music ::/iPod_Control/Music/F00
 mcopy -i "$img" "$t/TRAK0001.MP3" "$t/TRAK0002.MP3" "$out/KEEP0005.MP3" ::/iPod_Control/Music/F00/
+# F01 and its tracks lie past cluster 65535, where a start cluster has a high word
+head -c 34000000 /dev/zero > "$out/PADDING.BIN"
+mcopy -i "$img" "$out/PADDING.BIN" ::/
+mmd -i "$img" ::/iPod_Control/Music/F01
+mdel -i "$img" ::/PADDING.BIN
+rm "$out/PADDING.BIN"
 mcopy -i "$img" "$t/TRAK0003.M4A" "$t/NOID0004.MP3" ::/iPod_Control/Music/F01/
 mdel -i "$img" ::/iPod_Control/Music/F00/TRAK0001.MP3 ::/iPod_Control/Music/F00/TRAK0002.MP3 \
     ::/iPod_Control/Music/F01/TRAK0003.M4A ::/iPod_Control/Music/F01/NOID0004.MP3

@@ -90,5 +90,43 @@ namespace Tests
             Assert.False(MDExtract.IsValidHeader(m4a, EFileTypes.MP3));
             Assert.False(MDExtract.IsValidHeader(null, EFileTypes.MP3));
         }
+
+        [Fact]
+        public void ExtractMetaData_ReadsId3v22Frames()
+        {
+            byte[] header = Id3Header(2, "TT2", "Old Song", "TP1", "Old Band", "TAL", "Old Album");
+
+            FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.UNKNOWN);
+
+            Assert.Equal("Old Song", fmd.Name);
+            Assert.Equal("Old Band", fmd.Artist);
+            Assert.Equal("Old Album", fmd.Album);
+        }
+
+        [Fact]
+        public void ExtractMetaData_TakesTheBandWithoutAnArtist_AndAnEmptyAlbumWithoutOne()
+        {
+            byte[] header = Id3Header(3, "TIT2", "Solo", "TPE2", "Band Leader");
+
+            FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.MP3);
+
+            Assert.Equal("Solo", fmd.Name);
+            Assert.Equal("Band Leader", fmd.Artist);
+            Assert.Equal("", fmd.Album);
+        }
+
+        [Fact]
+        public void ExtractMetaData_OfAHeaderWithoutTags_GivesNoNames()
+        {
+            byte[] header = Encoding.ASCII.GetBytes("plain sound data with no tag in front of it");
+
+            FileMetaData mp3 = MDExtract.ExtractMetaData(ref header, EFileTypes.MP3);
+            FileMetaData m4a = MDExtract.ExtractMetaData(ref header, EFileTypes.M4A);
+
+            Assert.Null(mp3.Name);
+            Assert.Null(mp3.Artist);
+            Assert.Equal("", m4a.Name);
+            Assert.Equal("", m4a.Album);
+        }
     }
 }

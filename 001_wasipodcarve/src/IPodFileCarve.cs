@@ -432,7 +432,7 @@ namespace was.ipod.carve
 
             UInt16 hc = (UInt16)reader.ReadUInt16();
 
-            directorystartCluster = hc << 8;
+            directorystartCluster = hc << 16;
             //skip next 4
             reader.ReadBytes(4);
 
@@ -471,7 +471,7 @@ namespace was.ipod.carve
                     
                     //get directory start cluster high part
                     UInt16 lc = (UInt16)reader.ReadUInt16();
-                    fPathStartDirectory = lc<<8 ;
+                    fPathStartDirectory = lc<<16 ;
 
                     //skip next 4
                     reader.ReadBytes(4);
