@@ -95,6 +95,8 @@ namespace Tests
             Assert.True(Get<Panel>("panelIPODSearchSearching").Visible);
             Assert.False(Get<Panel>("panelIPODSearchFoundAlignment").Visible);
             Assert.False(Next.Enabled);
+            Gui.Set(_gui, "_drive", "");
+            Assert.True(Get<System.Threading.Thread>("_deviceSearchThread").Join(5000));
         }
 
         [Fact]
@@ -209,6 +211,10 @@ namespace Tests
             Gui.Call(_gui, "_checkIllegalLocation");
             Assert.True(onPlayer.Visible);
             Assert.False(Next.Enabled);
+
+            string browser = Gui.CloseDialog("Browse For Folder", () => Get<Button>("buttonSelectDestinationBrowse").PerformClick());
+            Assert.Contains("Select destination folder...", browser);
+            Assert.True(onPlayer.Visible);
 
             destination.Text = _destination;
             Gui.Call(_gui, "_checkIllegalLocation");
