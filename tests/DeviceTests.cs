@@ -28,9 +28,12 @@ namespace Tests
 
         private static byte[] _imageSectors(long first, int count)
         {
-            byte[] image = File.ReadAllBytes(DeviceImage.Image);
             byte[] sectors = new byte[count * 512];
-            Array.Copy(image, first * 512, sectors, 0, sectors.Length);
+            using (FileStream image = File.OpenRead(DeviceImage.Image))
+            {
+                image.Position = first * 512;
+                Assert.Equal(sectors.Length, image.Read(sectors, 0, sectors.Length));
+            }
             return sectors;
         }
 

@@ -10,12 +10,10 @@ namespace iRenew
     public class PUNListViewSorter : IComparer
     {
         private int _column;
-        private string _columnText;
 
         public PUNListViewSorter(int column, string columnText)
         {
             _column = column;
-            _columnText = columnText;
         }
 
         public int Compare(object x, object y)
