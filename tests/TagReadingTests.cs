@@ -67,6 +67,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ExtractMetaData_ReadsAccentedIso88591TextUnchanged()
+        {
+            byte[] header = Id3Header(3, "TIT2", "Caf\u00e9 Noir", "TPE1", "Bj\u00f6rk Ensemble", "TALB", "\u00c4rger");
+
+            FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.MP3);
+
+            Assert.Equal("Caf\u00e9 Noir", fmd.Name);
+            Assert.Equal("Bj\u00f6rk Ensemble", fmd.Artist);
+            Assert.Equal("\u00c4rger", fmd.Album);
+        }
+
+        [Fact]
         public void ExtractMetaData_ReadsNameArtistAlbumFromM4aAtoms()
         {
             byte[] header = M4aHeader("Evening Tune", "Other Artist", "Second Album");

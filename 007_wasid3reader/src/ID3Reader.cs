@@ -296,7 +296,7 @@ namespace was.id3reader
 				string frameValue = "";
 
 				// データの読み込み
-				byte[] bytes = new byte[frameSize];
+				byte[] bytes = new byte[frameSize - 1];
 				ms.Read(bytes, 0, frameSize -1);
 
 				// 文字コードセットの選択
