@@ -240,6 +240,9 @@ namespace Tests
             Get<Button>("buttonStartAgain").PerformClick();
             Assert.True(MainWindowTests.IsFront(_gui, "panelWelcome"));
             Assert.False(Get<Button>("buttonBack").Enabled);
+
+            _toFound();
+            Assert.True(Get<Panel>("panelIPODSearchFoundAlignment").Visible && Next.Enabled);
         }
 
         [Fact]

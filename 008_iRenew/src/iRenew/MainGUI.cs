@@ -410,6 +410,8 @@ namespace iRenew
         {
             panelIPODSearchSearching.Visible = true;
             panelIPODSearchFoundAlignment.Visible = false;
+            // The player is looked for again each time this stage starts.
+            _drive = null;
             _deviceSearchThread = new Thread(new ThreadStart(_findIPod));
             _deviceSearchThread.Priority = ThreadPriority.Normal;
             _deviceSearchThread.Name = "iPodFind Thread";
