@@ -55,19 +55,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ExtractMetaData_ReadsNameArtistAlbumFromId3v23()
-        {
-            byte[] header = Id3Header(3, "TIT2", "Morning Song", "TPE1", "The Band", "TALB", "First Album");
-
-            FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.MP3);
-
-            Assert.Equal("Morning Song", fmd.Name);
-            Assert.Equal("The Band", fmd.Artist);
-            Assert.Equal("First Album", fmd.Album);
-        }
-
-        [Fact]
-        public void ExtractMetaData_ReadsAccentedIso88591TextUnchanged()
+        public void ExtractMetaData_ReadsNameArtistAlbumFromId3v23_AccentedIso88591TextUnchanged()
         {
             byte[] header = Id3Header(3, "TIT2", "Caf\u00e9 Noir", "TPE1", "Bj\u00f6rk Ensemble", "TALB", "\u00c4rger");
 
