@@ -1,8 +1,8 @@
 // Stand-in for the QuickTime player control (AxQTOControlLib), with the members the program
 // calls. Like an ActiveX control sited on its form, its window, and so its form's, is created
 // when initialisation ends. Setting URL to an existing file loads a QTOLibrary.QTMovie; "" or a
-// missing file leaves Movie null. The control raises QTEvent on its own thread when the playing
-// movie reaches its end.
+// missing file leaves Movie null. The control raises QTEvent on its window's thread (a Forms timer
+// checks every 50 ms) when the playing movie reaches its end.
 using System;
 using System.ComponentModel;
 using System.IO;
