@@ -105,6 +105,41 @@ namespace Tests
         }
 
         [Fact]
+        public void Volume_ReadsPastTwoGiB_CountsClustersFromTwo_AndClosesOnce()
+        {
+            // A sparse 3 GiB volume: the image's boot sector with the root directory moved to
+            // cluster 5, and a marked sector 2.5 GiB in.
+            string volume = Path.Combine(Path.GetTempPath(), "volume-" + Guid.NewGuid().ToString("N"));
+            byte[] boot = _imageSectors(0, 1);
+            BitConverter.GetBytes(5u).CopyTo(boot, 44);
+            byte[] marked = Enumerable.Repeat((byte)0x5A, 512).ToArray();
+            long markedSector = 5L << 20;
+            using (FileStream file = File.Create(volume))
+            {
+                file.SetLength(3L << 30);
+                file.Write(boot, 0, boot.Length);
+                file.Position = markedSector * 512;
+                file.Write(marked, 0, marked.Length);
+            }
+            Environment.SetEnvironmentVariable("IPOD_IMAGE", volume);
+            IPodIO io = new IPodIO();
+            try
+            {
+                Assert.True(io.OpenLogicalDrive("E"));
+                Assert.Equal(5u, io.RootCluster);
+                Assert.Equal(_clusterSector(7), io.SectorFromCluster(7));
+                Assert.Equal(marked, io.ReadSector(markedSector, 1));
+
+                io.ClosePhysicalDrive();
+                io.ClosePhysicalDrive();
+            }
+            finally
+            {
+                File.Delete(volume);
+            }
+        }
+
+        [Fact]
         public void DumpClusters_WritesExactlyThoseSectors()
         {
             IPodFileCarve carve = new IPodFileCarve();

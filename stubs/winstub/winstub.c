@@ -40,7 +40,10 @@ intptr_t CreateFile(const char *name, uint32_t access, uint32_t share, void *sec
 
 uint32_t SetFilePointer(intptr_t file, int32_t distance, int32_t *distance_high, uint32_t method)
 {
-    off_t position = lseek((int)file, distance, (int)method);
+    int64_t move = distance_high ? ((int64_t)*distance_high << 32) | (uint32_t)distance : distance;
+    off_t position = lseek((int)file, (off_t)move, (int)method);
+    if (position >= 0 && distance_high)
+        *distance_high = (int32_t)((int64_t)position >> 32);
     return position < 0 ? 0xffffffffu : (uint32_t)position;
 }
 

@@ -51,14 +51,14 @@ namespace was.ipod.io
                 IntPtr lpOverlapped);
 
         /// <summary>
-        /// Returns the low 32 bits of the new position; with no high part the move is a signed
-        /// 32-bit distance.
+        /// Returns the low 32 bits of the new position; the distance is 64-bit, its high 32 bits
+        /// passed in and the new position's high 32 bits passed back in lpDistanceToMoveHigh.
         /// </summary>
         [DllImport("kernel32.dll", SetLastError = false)]
         internal static extern uint SetFilePointer(
             SafeFileHandle hFile,
             int lDistanceToMove,
-            IntPtr lpDistanceToMoveHigh,
+            ref int lpDistanceToMoveHigh,
             uint dwMoveMethod);
 
         [DllImport("kernel32.dll")]

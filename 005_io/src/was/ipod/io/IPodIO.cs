@@ -26,7 +26,11 @@ namespace was.ipod.io
         {
             get 
             {
-                return _bootRecord.BPB_TotSec32;
+                if (_bootRecord != null)
+                {
+                    return _bootRecord.BPB_TotSec32;
+                }
+                return 0;
             }
         }
         /// <summary>
@@ -124,13 +128,15 @@ namespace was.ipod.io
         }
 
         /// <summary>
-        /// Does nothing if no device handle was ever set.
+        /// Does nothing if no device handle was ever set or it is already closed. The handle is
+        /// marked invalid once closed, so Dispose does not close the same value again.
         /// </summary>
         public void ClosePhysicalDrive()
         {
-            if (_deviceHandle != null)
+            if (_deviceHandle != null && !_deviceHandle.IsClosed)
             {
                 ExternalMethods.CloseHandle(_deviceHandle);                
+                _deviceHandle.SetHandleAsInvalid();
                 _deviceHandle.Dispose();
             }
         }
@@ -142,7 +148,7 @@ namespace was.ipod.io
         public void RecoverBytes(long startinglogicalsector, uint numberofbytes, ref FileStream fs)
         {
           BinaryWriter bw = new BinaryWriter(fs);
-          bw.Write(_readBytes((int)(startinglogicalsector * _diskGeometry.Geometry.BytesPerSector), (int)numberofbytes));
+          bw.Write(_readBytes(startinglogicalsector * _diskGeometry.Geometry.BytesPerSector, (int)numberofbytes));
         }
         /// <summary>
         /// Byte offset is sector times geometry sector size, e.g. sector 3 at 512 bytes is offset
@@ -150,7 +156,7 @@ namespace was.ipod.io
         /// </summary>
         public byte[] ReadSector(long startinglogicalsector, uint numberofsectors)
         {
-            return _readBytes((int)(startinglogicalsector * _diskGeometry.Geometry.BytesPerSector), (int)(_diskGeometry.Geometry.BytesPerSector * numberofsectors));
+            return _readBytes(startinglogicalsector * _diskGeometry.Geometry.BytesPerSector, (int)(_diskGeometry.Geometry.BytesPerSector * numberofsectors));
         }
         private byte[] Read(int start,int length)
         {
@@ -158,16 +164,18 @@ namespace was.ipod.io
         }
 
         /// <summary>
-        /// Both start and length are ints, so offsets must stay below 2 GiB.
+        /// The start is a 64-bit byte offset; the length is an int, so one read stays below 2 GiB.
         /// </summary>
-        private byte[] _readBytes(int start, int length)
+        private byte[] _readBytes(long start, int length)
         {
             if (_deviceHandle == null || _deviceHandle.IsInvalid)
                 return null;
                        
             byte[] bytes = new byte[length];
-            // Seeks from the start of the device (move method 0) with no high part.
-            ExternalMethods.SetFilePointer(_deviceHandle, start, IntPtr.Zero, 0);            
+            // Seeks from the start of the device (move method 0), the offset split into its low
+            // and high 32 bits.
+            int high = (int)(start >> 32);
+            ExternalMethods.SetFilePointer(_deviceHandle, (int)start, ref high, 0);            
             uint read = 0;
             // Returns null on failure, so callers must check before use.
             if (ExternalMethods.ReadFile(_deviceHandle, bytes, (uint)length, out read, IntPtr.Zero))
@@ -193,19 +201,19 @@ namespace was.ipod.io
         }
 
         /// <summary>
-        /// The root cluster maps to the first sector after the FATs. With RsvdSecCnt 32, FATSz32
-        /// 1000, NumFATs 2, SecPerClus 8 and RootClus 2, cluster 5 gives 3*8 + 2000 + 32 = 2056.
-        /// Needs a parsed boot sector.
+        /// Cluster 2, the first data cluster, maps to the first sector after the FATs, wherever the
+        /// root directory starts. With RsvdSecCnt 32, FATSz32 1000, NumFATs 2 and SecPerClus 8,
+        /// cluster 5 gives 3*8 + 2000 + 32 = 2056. Needs a parsed boot sector.
         /// </summary>
         public long SectorFromCluster(long ClusterNumber)
         {
-            return ((ClusterNumber - this._bootRecord.BPB_RootClus) * this._bootRecord.BPB_SecPerClus +
+            return ((ClusterNumber - 2) * this._bootRecord.BPB_SecPerClus +
                 this._bootRecord.BPB_FATSz32* this._bootRecord.BPB_NumFATs + this._bootRecord.BPB_RsvdSecCnt);
         }
 
         /// <summary>
         /// Multi-byte BPB fields are little-endian, as BinaryReader reads them. If sector 0 cannot
-        /// be read, the fields stay zero and this still returns true.
+        /// be read, the fields stay zero and this returns false.
         /// </summary>
         private bool _readBootSectorParameters()
         {
@@ -235,6 +243,10 @@ namespace was.ipod.io
                     br.ReadBytes(4);
                     _bootRecord.BPB_RootClus = br.ReadUInt32();
                     br.Close();                    
+                }
+                else
+                {
+                    return false;
                 }
             }
             catch (System.Exception)
