@@ -367,12 +367,13 @@ namespace was.ipod.carve
             uint dwSectorSize = (uint)System.Math.Ceiling((double)fileDetail.Size / (double)mapEntry._ipodIO.BytesPerSector);
             int suc = 0;
 
-            if (System.IO.File.Exists(path))
-                System.IO.File.Delete(path);
+            if (System.IO.File.Exists(path + "\\" + fileDetail.shortFileName))
+                System.IO.File.Delete(path + "\\" + fileDetail.shortFileName);
+            System.IO.FileStream fs = null;
             try
             {
 
-                System.IO.FileStream fs = new System.IO.FileStream(path + "\\" + fileDetail.shortFileName, System.IO.FileMode.CreateNew);
+                fs = new System.IO.FileStream(path + "\\" + fileDetail.shortFileName, System.IO.FileMode.CreateNew);
                 byte[] bBuffer = new byte[mapEntry._ipodIO.BytesPerSector];
                 System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs);
                 if (dwSectorSize > 0)
@@ -392,6 +393,8 @@ namespace was.ipod.carve
             catch (Exception e)
             {
                 Console.WriteLine("Failed writing file : " + e.ToString()) ;
+                if (fs != null)
+                    fs.Close();
                 return -1;
             }
             return 0;
