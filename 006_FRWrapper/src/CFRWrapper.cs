@@ -88,9 +88,9 @@ namespace FRWrapper
 
             if(_workThrd == null) { return; }
 
-            // Abort is attempted only in these two states, so a thread in any other state, such as
-            // waiting, relies on the halt flag alone.
-            if ((_workThrd.ThreadState == ThreadState.Running) || (_workThrd.ThreadState == ThreadState.Background))
+            // Any live thread is aborted, also one waiting in a found handler, which would otherwise
+            // go on once a new search has cleared the halt flag.
+            if (_workThrd.IsAlive)
             {
                 _workThrd.Abort();
             }
