@@ -8,7 +8,7 @@ namespace Tests
 {
     public class TagReadingTests
     {
-        /// <summary>An ID3v2 header holding the given text frames (ISO-8859-1 text).</summary>
+        /// <summary>An ID3v2.2 or v2.3 header holding the given text frames (ISO-8859-1 text).</summary>
         internal static byte[] Id3Header(int version, params string[] idAndText)
         {
             List<byte> bytes = new List<byte>(Encoding.ASCII.GetBytes("ID3"));
@@ -19,7 +19,7 @@ namespace Tests
                 int size = text.Length + 1;
                 bytes.AddRange(Encoding.ASCII.GetBytes(idAndText[i]));
                 if (version >= 3)
-                    bytes.AddRange(new byte[] { 0, 0, (byte)(size >> 7), (byte)(size & 127), 0, 0 });
+                    bytes.AddRange(new byte[] { 0, 0, (byte)(size >> 8), (byte)size, 0, 0 });
                 else
                     bytes.AddRange(new byte[] { 0, (byte)(size >> 8), (byte)size });
                 bytes.Add(0);
@@ -57,13 +57,15 @@ namespace Tests
         [Fact]
         public void ExtractMetaData_ReadsNameArtistAlbumFromId3v23_AccentedIso88591TextUnchanged()
         {
-            byte[] header = Id3Header(3, "TIT2", "Caf\u00e9 Noir", "TPE1", "Bj\u00f6rk Ensemble", "TALB", "\u00c4rger");
+            // The album frame is 200 bytes long, its size 00 00 00 C8.
+            string album = "\u00c4rger" + new string('!', 194);
+            byte[] header = Id3Header(3, "TIT2", "Caf\u00e9 Noir", "TPE1", "Bj\u00f6rk Ensemble", "TALB", album);
 
             FileMetaData fmd = MDExtract.ExtractMetaData(ref header, EFileTypes.MP3);
 
             Assert.Equal("Caf\u00e9 Noir", fmd.Name);
             Assert.Equal("Bj\u00f6rk Ensemble", fmd.Artist);
-            Assert.Equal("\u00c4rger", fmd.Album);
+            Assert.Equal(album, fmd.Album);
         }
 
         [Fact]

@@ -247,13 +247,13 @@ namespace was.id3reader
 						if(frameSize == -1)
 							break;
 
-						// In version 3 and later each of the 4 size bytes contributes 7 bits, e.g.
-						// 00 00 02 01 gives 2*128+1 = 257; a byte with its top bit set makes the
-						// size -1.
-						frameSize *= 128;
+						// Version 3 sizes are plain big-endian, e.g. 00 00 02 01 gives 2*256+1 = 513.
+						// In version 4 each of the 4 size bytes contributes 7 bits, so the same
+						// bytes give 2*128+1 = 257, and a byte with its top bit set makes the size -1.
+						frameSize *= ID3VersionMajor == 3 ? 256 : 128;
 
 						readByte = ms.ReadByte();	// 1111...
-						if((readByte&128)!= 0)
+						if(ID3VersionMajor > 3 && (readByte&128)!= 0)
 						{
 							frameSize = -1;	// error
 						}
@@ -311,7 +311,8 @@ namespace was.id3reader
 							byteEncoding = Encoding.GetEncoding("SJIS");
 						break;
 					case 1:
-						byteEncoding = Encoding.GetEncoding("UTF-16");
+						// The byte order mark FE FF marks big-endian text, FF FE little-endian.
+						byteEncoding = Encoding.GetEncoding(bytes.Length > 1 && bytes[0] == 0xFE ? "UTF-16BE" : "UTF-16");
 						break;
 					case 2:
 						byteEncoding = Encoding.GetEncoding("UTF-16BE");
@@ -325,7 +326,7 @@ namespace was.id3reader
 				}
 
 				if(frameValue == "")
-					frameValue = byteEncoding.GetString(bytes).Trim();
+					frameValue = byteEncoding.GetString(bytes).TrimStart('\uFEFF').Trim();
 
 				return frameValue;
 			}
