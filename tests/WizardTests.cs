@@ -196,6 +196,10 @@ namespace Tests
             preview.PerformClick();
             Assert.False(player.IsPlaying);
             Assert.Equal(-1, List.Items[2].ImageIndex);
+
+            // The track's end tidies up once more after the stop.
+            Gui.Call(_gui, "timerPreviewComplete_Tick", null, EventArgs.Empty);
+            Assert.Equal("Preview", preview.Text);
         }
 
         [Fact]
@@ -229,6 +233,9 @@ namespace Tests
             Next.PerformClick();
             Get<TextBox>("textBoxSelectedDestination").Text = _destination;
             Next.PerformClick();
+            // Back and Next again before the first recovery has passed its first track.
+            Get<Button>("buttonBack").PerformClick();
+            Next.PerformClick();
             Gui.Pump(() => Get<Panel>("panelUndeleteComplete").Visible);
 
             Assert.Equal("3 / 3", Get<Label>("labelUndeleteProgress").Text);
@@ -236,6 +243,8 @@ namespace Tests
             Assert.Equal(DeviceImage.Track("TRAK0001.MP3"), File.ReadAllBytes(_destination + "/Alpha Band/First Light/Long Road.mp3"));
             Assert.Equal(DeviceImage.Track("TRAK0002.MP3"), File.ReadAllBytes(_destination + "/Beta Singers/Second Wind/Blue Morning.mp3"));
             Assert.Equal(DeviceImage.Track("TRAK0003.M4A"), File.ReadAllBytes(_destination + "/Gamma Trio/Third Stone/Cold River.m4a"));
+            // The track in progress at Back, if any, is finished and recovered again; the others once.
+            Assert.InRange(Directory.GetFiles(_destination, "*", SearchOption.AllDirectories).Length, 3, 4);
 
             Get<Button>("buttonStartAgain").PerformClick();
             Assert.True(MainWindowTests.IsFront(_gui, "panelWelcome"));
@@ -246,7 +255,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Recover_WithPrefixesAndNoSubfolders_AddsANumberOnAClash()
+        public void Recover_WithPrefixesAndNoSubfolders_AddsANumberOnAClash_AndCountsATrackItCannotWrite()
         {
             _toList();
             Next.PerformClick();
@@ -256,12 +265,16 @@ namespace Tests
             Get<CheckBox>("checkBoxPrefixAlbum").Checked = true;
             Directory.CreateDirectory(_destination);
             File.WriteAllText(_destination + "/Gamma Trio - Third Stone - Cold River.m4a", "");
+            // A folder under Blue Morning's deleted name leaves no room to write that track.
+            Directory.CreateDirectory(_destination + "/_RAK0002.MP3");
 
             Next.PerformClick();
             Gui.Pump(() => Get<Panel>("panelUndeleteComplete").Visible);
 
             Assert.Equal(DeviceImage.Track("TRAK0003.M4A"), File.ReadAllBytes(_destination + "/Gamma Trio - Third Stone - Cold River_1.m4a"));
             Assert.Equal(DeviceImage.Track("TRAK0001.MP3"), File.ReadAllBytes(_destination + "/Alpha Band - First Light - Long Road.mp3"));
+            Assert.True(Get<Label>("labelFailedCopyIndication").Visible);
+            Assert.StartsWith("1 ", Get<Label>("labelFailedCopyIndication").Text);
         }
 
         [Fact]

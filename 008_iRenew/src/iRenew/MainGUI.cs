@@ -904,7 +904,15 @@ namespace iRenew
             countdownControl1.Visible = false;
             countdownControl1.Stop();
             this.Refresh();
-            Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\pudt", true);
+            // The folder is already gone when both the preview timer and the track end have
+            // tidied up, and may be held by the player; either error is ignored.
+            try
+            {
+                Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\pudt", true);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void listViewDeletedFiles_SelectedIndexChanged(object sender, EventArgs e)
@@ -1005,7 +1013,16 @@ namespace iRenew
             progressBarUndelete.Maximum = undeleteList.Count;
             progressBarUndelete.Value = 0;
             buttonUndeleteCancel.Visible = true;
-            _undeleteThread = new Thread(new ParameterizedThreadStart(_undeleteLoop));
+            // A recovery left by Back stops before its next file, as it is no longer
+            // _undeleteThread, even if it clears the cancel flag. The new one waits for it to end,
+            // so two never recover at once.
+            Thread previousThread = _undeleteThread;
+            _undeleteThread = new Thread(delegate(object list)
+            {
+                if (previousThread != null)
+                    previousThread.Join();
+                _undeleteLoop(list);
+            });
             _undeleteThread.Name = "iRenew : UndeleteLoop Thread";
             _undeleteThread.Start(undeleteList);
         }
@@ -1023,7 +1040,7 @@ namespace iRenew
             {
                 // Cancellation is polled once per file. The file in progress always finishes
                 // before the loop stops.
-                if (_undeleteCancelled)
+                if (_undeleteCancelled || _undeleteThread != Thread.CurrentThread)
                 {
                     break;
                 }
@@ -1068,8 +1085,13 @@ namespace iRenew
 
                     Directory.CreateDirectory(path);
                     // The file is first recovered into the target folder under its deleted name.
-                    // It is then renamed to the tag-based name below.
-                    _fr.RecoverFile(dfi.DFD.Id, path);
+                    // It is then renamed to the tag-based name below. A file that cannot be
+                    // recovered counts as failed.
+                    if (!_fr.RecoverFile(dfi.DFD.Id, path))
+                    {
+                        _failUndeleteCount++;
+                        continue;
+                    }
 
                     string extenstion = "";
                     // The extension is taken from the last period and lowercased, so "TRACK.M4A"
@@ -1105,9 +1127,10 @@ namespace iRenew
                     }
                     else
                     {
-                        string file = dfi.DFD.FileName;
+                        // The deleted name without its extension, which is added below.
+                        string file = lastPeriod > 0 ? dfi.DFD.FileName.Substring(0, lastPeriod) : dfi.DFD.FileName;
                         Utilities.RemoveIllegalChars(ref file);
-                        targetPath = targetPath + dfi.DFD.FileName;
+                        targetPath = targetPath + file;
                     }
 
                     if (File.Exists(targetPath + extenstion))
@@ -1130,14 +1153,13 @@ namespace iRenew
                     {
                         try
                         {
-                            // A failed rename is only logged. It is not added to
-                            // _failUndeleteCount, which counts exceptions from the earlier steps
-                            // only.
+                            // A failed rename is logged and counts as failed.
                             File.Move(path + "\\" + dfi.DFD.FileName, targetPath);
                         }
                         catch (Exception ex)
                         {
                             Console.WriteLine("fail"+ ex.ToString() + "\r\n" + path + "\\" + dfi.DFD.FileName + " to \r\n" + path);
+                            _failUndeleteCount++;
                         }
                     }
                 }
@@ -1147,9 +1169,9 @@ namespace iRenew
                 }
             }
 
-            // A cancelled run never shows the completion panel. The progress panel stays with the
+            // A cancelled or replaced run never shows the completion panel. The progress panel stays with the
             // cancelled text.
-            if (!_undeleteCancelled)
+            if (!_undeleteCancelled && _undeleteThread == Thread.CurrentThread)
             {
                 if (this.InvokeRequired)
                 {
