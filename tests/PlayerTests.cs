@@ -73,7 +73,11 @@ namespace Tests
             Assert.True(_player.IsPlaying);
             Assert.InRange(_player.TrackTime, played, played + 200);
 
+            Assert.True(_player.Pause());
             _player.TrackTime = 9000;
+            Assert.False(_player.IsPaused);
+            Assert.InRange(_player.TrackTime, 9000, 9200);
+            _player.Play();
             Assert.InRange(_player.TrackTime, 9000, 9200);
 
             _player.SkipNext();

@@ -234,6 +234,10 @@ namespace was.qtwrapper
 							((QTOLibrary.IQTMovie) axQTActiveXPlugin1.Movie).Stop();
 							((QTOLibrary.IQTMovie) axQTActiveXPlugin1.Movie).Time = ConvertToTimeScale(value);
 							((QTOLibrary.IQTMovie) axQTActiveXPlugin1.Movie).Play(1.0d);	
+							// The movie plays on from the new time, so a pause is over.
+							_playing = true;
+							_paused = false;
+							_trackPauseTime = 0;
 						}
 						catch (Exception e)
 						{
@@ -306,8 +310,9 @@ namespace was.qtwrapper
 				Console.WriteLine("QTWrapper:QTWrapper : Init fail");
 				Console.WriteLine(e.ToString());
 				_qtinstalled = false;
-				// Leaving early here skips the rest of the constructor, so _trackList and the
-				// timer stay null and the queue methods will throw.
+				// Leaving early here skips the rest of the constructor. The queue is still made,
+				// so tracks can be added and skipped; the timer stays null, as no movie ever ends.
+				_trackList = new Queue(  );
 				return;
 			}
 			_trackList = new Queue(  );
@@ -429,6 +434,7 @@ namespace was.qtwrapper
 
 			_playing = false;
 			_paused = false;
+			_trackPauseTime = 0;
 			try
 			{
 				_trackList.Clear();
@@ -450,7 +456,12 @@ namespace was.qtwrapper
 		/// </summary>
 		public void Play()
 		{
-			if (!_qtinstalled || axQTActiveXPlugin1.Movie == null) return;
+			if (!_qtinstalled) return;
+			if (axQTActiveXPlugin1.Movie == null)
+			{
+				SkipNext();
+				return;
+			}
 
 			// A zero pause time means a fresh start, so playback is not rewound to the beginning.
 			if (_trackPauseTime != 0 )
@@ -497,9 +508,9 @@ namespace was.qtwrapper
 		{
 			if (!_qtinstalled || axQTActiveXPlugin1.Movie == null) return;
 
-			// Stop does nothing while paused, since _playing is already false, and the saved pause
-			// time stays in place for the next Play.
-			if (_playing)
+			// A paused track is stopped too, and its saved pause time dropped, so the next Play
+			// starts from where Stop leaves the movie.
+			if (_playing || _paused)
 			{
 				_trackPauseTime = 0;
 				((QTOLibrary.IQTMovie) axQTActiveXPlugin1.Movie).Stop();
@@ -556,8 +567,7 @@ namespace was.qtwrapper
 					axQTActiveXPlugin1.URL = "";
 					_trackPlayTimeMax = 0;
 
-					// A "NOTFOUND" path is dropped without any completion event, so the queue
-					// stalls unless the caller skips.
+					// A "NOTFOUND" path is reported as not played, as a missing file is.
 					if (trackPath != "NOTFOUND")
 					{
 						if (System.IO.File.Exists(trackPath))
@@ -606,6 +616,10 @@ namespace was.qtwrapper
 							_playing = false;
 							_paused = false;
 						}
+					}
+					else
+					{
+						ReportComplete(false);
 					}
 				}
 			}
