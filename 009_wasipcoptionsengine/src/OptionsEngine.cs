@@ -49,10 +49,12 @@ namespace was.ipc.optionsengine
                     // The subkey list is checked first so an existing key is opened for writing
                     // rather than recreated.
                     found = subKeyNames.Contains("BraroMex");
+                    RegistryKey softwareKey = key;
                     if (!found)
                         key = key.CreateSubKey("BraroMex");
                     else
                         key = key.OpenSubKey("BraroMex", true);
+                    softwareKey.Close();
                 }
                 catch (Exception)
                 {
@@ -70,10 +72,12 @@ namespace was.ipc.optionsengine
                     subKeyNames.Clear();
                     subKeyNames.AddRange(key.GetSubKeyNames());
                     found = subKeyNames.Contains("ipodcopy");
+                    RegistryKey companyKey = key;
                     if (!found)
                         key = key.CreateSubKey("ipodcopy");
                     else
                         key = key.OpenSubKey("ipodcopy", true);
+                    companyKey.Close();
                 }
                 catch (Exception)
                 {
@@ -90,7 +94,7 @@ namespace was.ipc.optionsengine
 
         /// <summary>
         /// Returns null when the value is missing or the key could not be opened, and every getter
-        /// treats null as "use the default". The caller does not close the returned key.
+        /// treats null as "use the default". The key is closed once read.
         /// </summary>
         public static object readKeyValue(string keyname)
 	    {
@@ -102,9 +106,12 @@ namespace was.ipc.optionsengine
                 {
                     if (name == keyname)
                     {
-                        return parentKey.GetValue(keyname);
+                        object value = parentKey.GetValue(keyname);
+                        parentKey.Close();
+                        return value;
                     }
                 }
+                parentKey.Close();
             }
             return null;
 	    }
