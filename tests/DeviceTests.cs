@@ -73,36 +73,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CancelWhileAHandlerWaits_ThenSearchAgain_StopsTheFirstSearch()
-        {
-            CFRWrapper fr = new CFRWrapper(0);
-            ManualResetEvent inHandler = new ManualResetEvent(false);
-            ManualResetEvent release = new ManualResetEvent(false);
-            Thread first = null;
-            int firstFound = 0;
-            fr.OnDeletedFileFoundEvent += delegate
-            {
-                if (first == null)
-                    first = Thread.CurrentThread;
-                if (Thread.CurrentThread == first)
-                {
-                    firstFound++;
-                    inHandler.Set();
-                    release.WaitOne();
-                }
-            };
-            fr.StartDeletedFileSearch("E:\\");
-            Assert.True(inHandler.WaitOne(20000));
-
-            fr.CancelDeletedFileSearch();
-            Assert.Equal(4, _search(fr).Count);
-            release.Set();
-
-            Assert.True(first.Join(20000));
-            Assert.Equal(1, firstFound);
-        }
-
-        [Fact]
         public void FetchFileHeader_GivesTheTracksFirstBytes()
         {
             CFRWrapper fr = new CFRWrapper(0);

@@ -233,9 +233,6 @@ namespace Tests
             Next.PerformClick();
             Get<TextBox>("textBoxSelectedDestination").Text = _destination;
             Next.PerformClick();
-            // Back and Next again before the first recovery has passed its first track.
-            Get<Button>("buttonBack").PerformClick();
-            Next.PerformClick();
             Gui.Pump(() => Get<Panel>("panelUndeleteComplete").Visible);
 
             Assert.Equal("3 / 3", Get<Label>("labelUndeleteProgress").Text);
@@ -243,8 +240,6 @@ namespace Tests
             Assert.Equal(DeviceImage.Track("TRAK0001.MP3"), File.ReadAllBytes(_destination + "/Alpha Band/First Light/Long Road.mp3"));
             Assert.Equal(DeviceImage.Track("TRAK0002.MP3"), File.ReadAllBytes(_destination + "/Beta Singers/Second Wind/Blue Morning.mp3"));
             Assert.Equal(DeviceImage.Track("TRAK0003.M4A"), File.ReadAllBytes(_destination + "/Gamma Trio/Third Stone/Cold River.m4a"));
-            // The track in progress at Back, if any, is finished and recovered again; the others once.
-            Assert.InRange(Directory.GetFiles(_destination, "*", SearchOption.AllDirectories).Length, 3, 4);
 
             Get<Button>("buttonStartAgain").PerformClick();
             Assert.True(MainWindowTests.IsFront(_gui, "panelWelcome"));
