@@ -1169,8 +1169,8 @@ namespace iRenew
                 }
             }
 
-            // A cancelled or replaced run never shows the completion panel. The progress panel stays with the
-            // cancelled text.
+            // A cancelled or replaced run never shows the completion panel. The progress panel
+            // stays with the cancelled text.
             if (!_undeleteCancelled && _undeleteThread == Thread.CurrentThread)
             {
                 if (this.InvokeRequired)
