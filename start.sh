@@ -3,6 +3,6 @@
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 if [ -n "$DISPLAY" ]; then
-    exec mono 008_iRenew/bin/Debug/net48/iRenew.exe
+    exec mono iRenew/bin/Debug/net48/iRenew.exe
 fi
-exec xvfb-run -a -s "-screen 0 1024x768x24" mono 008_iRenew/bin/Debug/net48/iRenew.exe
+exec xvfb-run -a -s "-screen 0 1024x768x24" mono iRenew/bin/Debug/net48/iRenew.exe
