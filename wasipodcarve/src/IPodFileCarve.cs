@@ -68,7 +68,7 @@ namespace was.ipod.carve
             if (_fileMapEntry == null)
             {
                 _fileMapEntry = new DriveToFileEnumMapEntry();
-                _fileMapEntry.FileEnum = Convert.ToInt32((int)DriveLetter[0]);
+                _fileMapEntry.FileEnum = Convert.ToInt32(DriveLetter[0]);
                 _fileMapEntry.DriveLetter = DriveLetter;
                 _fileMapEntry.FileEnum = _driveList.Count;
             }
@@ -83,14 +83,14 @@ namespace was.ipod.carve
                 _fileMapEntry.FileEnum = _fileMapEntry._ipodIO.Handle;
                 FileEnum = _fileMapEntry._ipodIO.Handle;
 
-                Int64 cluster2 = 0;
-                if (_getDirectoryStartCluster(ref _fileMapEntry._ipodIO, _fileMapEntry._ipodIO.RootCluster, "IPOD_C~1   ", out cluster2)
+                Int64 directoryCluster = 0;
+                if (_getDirectoryStartCluster(ref _fileMapEntry._ipodIO, _fileMapEntry._ipodIO.RootCluster, "IPOD_C~1   ", out directoryCluster)
                     &&
-                    _getDirectoryStartCluster(ref _fileMapEntry._ipodIO, cluster2, "MUSIC      ", out cluster2))
+                    _getDirectoryStartCluster(ref _fileMapEntry._ipodIO, directoryCluster, "MUSIC      ", out directoryCluster))
                 {
                     List<Int64> clusterList = new List<long>();
 
-                    if (_scanForFDirectories(ref _fileMapEntry._ipodIO, cluster2, ref clusterList))
+                    if (_scanForFDirectories(ref _fileMapEntry._ipodIO, directoryCluster, ref clusterList))
                     {
                         count =
                           (int)(_fileMapEntry._ipodIO.BytesPerSector) / IPodIO.DIRECTORY_ENTRY_SIZE;
@@ -98,35 +98,34 @@ namespace was.ipod.carve
                         Int64 start;
 
                         buff = new byte[_fileMapEntry._ipodIO.BytesPerSector*_fileMapEntry._ipodIO.SectorsPerCluster];
-                        int count2 = 0;
+                        int directoriesSearched = 0;
                         foreach (Int64 cluster in clusterList)
                         {
-                            count2++;
+                            directoriesSearched++;
                             if (OnFileSearchProgressEvent != null)
                             {
-                                OnFileSearchProgressEvent(this, new FileSearchProgressEventArgs(count2, clusterList.Count));
+                                OnFileSearchProgressEvent(this, new FileSearchProgressEventArgs(directoriesSearched, clusterList.Count));
                             }
                             start = _fileMapEntry._ipodIO.SectorFromCluster(cluster);
                             buff = _fileMapEntry._ipodIO.ReadSector(start, _fileMapEntry._ipodIO.SectorsPerCluster);
                             System.IO.MemoryStream stream = new System.IO.MemoryStream(buff);
                             System.IO.BinaryReader reader = new System.IO.BinaryReader(stream);
-                            byte[] filenameBytes = new byte[3];
-                            byte[] fileFileName = new byte[11];
-                            int shortFileNameLength = 11;
+                            byte[] extensionBytes = new byte[3];
+                            byte[] fileFileName = new byte[SHORT_FILE_NAME_LENGTH];
                             bool found = false;
                             for (int counter = 0; counter <= buff.Length - count; counter += count)
                             {
                                 found = false;
-                                fileFileName = reader.ReadBytes(shortFileNameLength);
+                                fileFileName = reader.ReadBytes(SHORT_FILE_NAME_LENGTH);
                                 if (fileFileName.Length > 0 && fileFileName[0] == 229)
                                 {
                                     //229 is the flag that deleted and we now tests that it has one of the follwoing extensions
-                                    filenameBytes = _getSubArray(ref fileFileName, 8, 3);
+                                    extensionBytes = _getSubArray(ref fileFileName, 8, 3);
 
-                                    string filename = System.Text.Encoding.ASCII.GetString(filenameBytes);
-                                    if (filename == "MP3" ||
-                                         filename == "M4A" ||
-                                         filename == "M4P")
+                                    string extension = System.Text.Encoding.ASCII.GetString(extensionBytes);
+                                    if (extension == "MP3" ||
+                                         extension == "M4A" ||
+                                         extension == "M4P")
                                     {
                                         //file deleted and we have the file extension, yipee. 
                                         if (OnFileFoundEvent != null)
@@ -135,7 +134,7 @@ namespace was.ipod.carve
                                         }
                                         VolumeFileDetail fileDetail = new VolumeFileDetail();
 
-                                        fileDetail.FileAttributes = (int)reader.ReadByte();
+                                        fileDetail.FileAttributes = reader.ReadByte();
                                         if ((fileDetail.FileAttributes & 2) == 2)
                                         {
                                             reader.BaseStream.Position -= 1;
@@ -146,15 +145,15 @@ namespace was.ipod.carve
 
                                             reader.ReadBytes(8);
                                             //get file start cluster high word
-                                            UInt16 hc = (UInt16)reader.ReadUInt16();
+                                            UInt16 hc = reader.ReadUInt16();
                                             fileDetail.FirstCluster = hc * 65536;
 
                                             //skip next 4
                                             reader.ReadBytes(4);
 
                                             //get file start cluster low word
-                                            UInt16 lc = (UInt16)reader.ReadUInt16();
-                                            fileDetail.FirstCluster += (int)lc;
+                                            UInt16 lc = reader.ReadUInt16();
+                                            fileDetail.FirstCluster += lc;
                                             fileDetail.Size = reader.ReadInt32();
 
                                             fileDetail.ID = _fileMapEntry.FileList.Count;
@@ -174,7 +173,7 @@ namespace was.ipod.carve
                                 //if a match not made skip.
                                 if (!found)
                                 {
-                                    reader.ReadBytes(IPodIO.DIRECTORY_ENTRY_SIZE - shortFileNameLength);
+                                    reader.ReadBytes(IPodIO.DIRECTORY_ENTRY_SIZE - SHORT_FILE_NAME_LENGTH);
                                 }
                             }
                             reader.Close();
@@ -198,16 +197,16 @@ namespace was.ipod.carve
             {
                 if (vDetail.ID == Id)
                 {
-                    uint dwSectorSize = (uint)System.Math.Ceiling((double)byteCount / (double)mapEntry._ipodIO.BytesPerSector);
+                    uint sectorCount = (uint)System.Math.Ceiling((double)byteCount / (double)mapEntry._ipodIO.BytesPerSector);
                     long startSector = mapEntry._ipodIO.SectorFromCluster(vDetail.FirstCluster);
-                    byte[] buffer = mapEntry._ipodIO.ReadSector(startSector, dwSectorSize);
+                    byte[] buffer = mapEntry._ipodIO.ReadSector(startSector, sectorCount);
                     byte[] bBuffer = new byte[byteCount];
                     for (int i = 0; i < byteCount; i++)
                         bBuffer[i] = buffer[i];
 
 
-                    System.Text.UTF7Encoding utf8 = new System.Text.UTF7Encoding();
-                    content =  utf8.GetString(bBuffer);
+                    System.Text.UTF7Encoding utf7 = new System.Text.UTF7Encoding();
+                    content =  utf7.GetString(bBuffer);
 
                      return content.Length; 
                 }
@@ -222,16 +221,16 @@ namespace was.ipod.carve
             {
                 if (vDetail.ID == Id)
                 {
-                    uint dwSectorSize = (uint)System.Math.Ceiling((double)byteCount / (double)mapEntry._ipodIO.BytesPerSector);
+                    uint sectorCount = (uint)System.Math.Ceiling((double)byteCount / (double)mapEntry._ipodIO.BytesPerSector);
                     long startSector = mapEntry._ipodIO.SectorFromCluster(vDetail.FirstCluster);
-                    byte[] buffer = mapEntry._ipodIO.ReadSector(startSector, dwSectorSize);
+                    byte[] buffer = mapEntry._ipodIO.ReadSector(startSector, sectorCount);
                     byte[] bBuffer = new byte[byteCount];
                     for (int i = 0; i < byteCount; i++)
                         bBuffer[i] = buffer[i];
 
 
-                    System.Text.UTF7Encoding utf8 = new System.Text.UTF7Encoding();
-                    content = utf8.GetString(bBuffer);
+                    System.Text.UTF7Encoding utf7 = new System.Text.UTF7Encoding();
+                    content = utf7.GetString(bBuffer);
 
                     return bBuffer;
                 }
@@ -246,16 +245,16 @@ namespace was.ipod.carve
             {
                 if (vDetail.ID == Id)
                 {
-                    uint dwSectorSize = (uint)System.Math.Ceiling((double)byteCount / (double)mapEntry._ipodIO.BytesPerSector);
+                    uint sectorCount = (uint)System.Math.Ceiling((double)byteCount / (double)mapEntry._ipodIO.BytesPerSector);
                     long startSector = mapEntry._ipodIO.SectorFromCluster(vDetail.FirstCluster);
-                    byte[] buffer = mapEntry._ipodIO.ReadSector(startSector, dwSectorSize);
+                    byte[] buffer = mapEntry._ipodIO.ReadSector(startSector, sectorCount);
                     byte[] bBuffer = new byte[byteCount];
                     for (int i = 0; i < byteCount; i++)
                         bBuffer[i] = buffer[i];
                     
 
-                    System.Text.UTF7Encoding utf8 = new System.Text.UTF7Encoding();
-                    content =  utf8.GetString(bBuffer);
+                    System.Text.UTF7Encoding utf7 = new System.Text.UTF7Encoding();
+                    content =  utf7.GetString(bBuffer);
 
                     return content.Length;
                 }
@@ -364,8 +363,8 @@ namespace was.ipod.carve
             {
                 return -1;
             }
-            uint dwSectorSize = (uint)System.Math.Ceiling((double)fileDetail.Size / (double)mapEntry._ipodIO.BytesPerSector);
-            int suc = 0;
+            uint sectorCount = (uint)System.Math.Ceiling((double)fileDetail.Size / (double)mapEntry._ipodIO.BytesPerSector);
+            int bytesWritten = 0;
 
             if (System.IO.File.Exists(path + "\\" + fileDetail.shortFileName))
                 System.IO.File.Delete(path + "\\" + fileDetail.shortFileName);
@@ -376,14 +375,14 @@ namespace was.ipod.carve
                 fs = new System.IO.FileStream(path + "\\" + fileDetail.shortFileName, System.IO.FileMode.CreateNew);
                 byte[] bBuffer = new byte[mapEntry._ipodIO.BytesPerSector];
                 System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs);
-                if (dwSectorSize > 0)
+                if (sectorCount > 0)
                 {
                     long offest = mapEntry._ipodIO.SectorFromCluster(fileDetail.FirstCluster);
-                    mapEntry._ipodIO.RecoverBytes(offest, (dwSectorSize - 1) * mapEntry._ipodIO.BytesPerSector, ref fs);
+                    mapEntry._ipodIO.RecoverBytes(offest, (sectorCount - 1) * mapEntry._ipodIO.BytesPerSector, ref fs);
                     //write out 
-                    suc = ((int)dwSectorSize - 1) * (int)mapEntry._ipodIO.BytesPerSector;
-                    bBuffer = mapEntry._ipodIO.ReadSector(offest + dwSectorSize - 1, 1);
-                    bw.Write(bBuffer, 0, fileDetail.Size - suc);
+                    bytesWritten = ((int)sectorCount - 1) * (int)mapEntry._ipodIO.BytesPerSector;
+                    bBuffer = mapEntry._ipodIO.ReadSector(offest + sectorCount - 1, 1);
+                    bw.Write(bBuffer, 0, fileDetail.Size - bytesWritten);
                 }
                
                 bw.Close();
@@ -403,7 +402,7 @@ namespace was.ipod.carve
         #region Support Methods
         private bool _getDirectoryStartCluster(ref IPodIO ipodIO, Int64 sourceCluster, string directoryShortName, out Int64 cluster)
         {
-            if (directoryShortName.Length != 11)
+            if (directoryShortName.Length != SHORT_FILE_NAME_LENGTH)
             {
                 cluster = 0;
                 return false;
@@ -433,13 +432,13 @@ namespace was.ipod.carve
 
             reader.ReadBytes(9);
 
-            UInt16 hc = (UInt16)reader.ReadUInt16();
+            UInt16 hc = reader.ReadUInt16();
 
             directorystartCluster = hc << 16;
             //skip next 4
             reader.ReadBytes(4);
 
-            UInt16 lc = (UInt16)reader.ReadUInt16();
+            UInt16 lc = reader.ReadUInt16();
 
             directorystartCluster += lc;
 
@@ -464,24 +463,24 @@ namespace was.ipod.carve
             System.IO.BinaryReader reader = new System.IO.BinaryReader(filestream);
             for (int counter = 0; counter <= buff.Length - count ; counter += count)
             {
-                string test = System.Text.Encoding.ASCII.GetString(reader.ReadBytes(SHORT_FILE_NAME_LENGTH));
+                string entryName = System.Text.Encoding.ASCII.GetString(reader.ReadBytes(SHORT_FILE_NAME_LENGTH));
                     bool found = false;
-                if (test.ToUpper().StartsWith("F"))
+                if (entryName.ToUpper().StartsWith("F"))
                 {
                     Int64 fPathStartDirectory;
 
                     reader.ReadBytes(9);
                     
                     //get directory start cluster high part
-                    UInt16 lc = (UInt16)reader.ReadUInt16();
-                    fPathStartDirectory = lc<<16 ;
+                    UInt16 hc = reader.ReadUInt16();
+                    fPathStartDirectory = hc<<16 ;
 
                     //skip next 4
                     reader.ReadBytes(4);
 
                     //get directory start cluster low part
-                    UInt16 lc2 = (UInt16)reader.ReadUInt16();
-                    fPathStartDirectory += lc2;
+                    UInt16 lc = reader.ReadUInt16();
+                    fPathStartDirectory += lc;
 
                     clusterList.Add(fPathStartDirectory);
                     found = true;
