@@ -172,10 +172,9 @@ namespace was.ipod.io
                 return null;
                        
             byte[] bytes = new byte[length];
-            // Seeks from the start of the device (move method 0), the offset split into its low
-            // and high 32 bits.
+            // Seeks from the start of the device, the offset split into its low and high 32 bits.
             int high = (int)(start >> 32);
-            ExternalMethods.SetFilePointer(_deviceHandle, (int)start, ref high, 0);            
+            ExternalMethods.SetFilePointer(_deviceHandle, (int)start, ref high, ExternalMethods.FILE_BEGIN);            
             uint read = 0;
             // Returns null on failure, so callers must check before use.
             if (ExternalMethods.ReadFile(_deviceHandle, bytes, (uint)length, out read, IntPtr.Zero))
@@ -190,14 +189,12 @@ namespace was.ipod.io
         private bool _lockVolume(SafeFileHandle hDisk)
         {
             int read = 0;
-            bool custats = ExternalMethods.DeviceIoControl(hDisk, ExternalMethods.FSCTL_LOCK_VOLUME, IntPtr.Zero, 0, IntPtr.Zero, 0, out read, IntPtr.Zero);
-            return custats;
+            return ExternalMethods.DeviceIoControl(hDisk, ExternalMethods.FSCTL_LOCK_VOLUME, IntPtr.Zero, 0, IntPtr.Zero, 0, out read, IntPtr.Zero);
         }
         private bool _unlockVolume(SafeFileHandle hDisk)
         {
             int read = 0;
-            bool custats = ExternalMethods.DeviceIoControl(hDisk, ExternalMethods.FSCTL_UNLOCK_VOLUME, IntPtr.Zero, 0, IntPtr.Zero, 0, out read, IntPtr.Zero);
-            return custats;
+            return ExternalMethods.DeviceIoControl(hDisk, ExternalMethods.FSCTL_UNLOCK_VOLUME, IntPtr.Zero, 0, IntPtr.Zero, 0, out read, IntPtr.Zero);
         }
 
         /// <summary>
