@@ -22,7 +22,6 @@ namespace was.iRenew.mdextract
         public static FileMetaData ExtractMetaData(ref byte[] headerBytes, EFileTypes ftype)
         {
             FileMetaData fmd = new FileMetaData();
-            ASCIIEncoding ascii = new ASCIIEncoding();
             _headerBytes = headerBytes;
             Encoding ISO = Encoding.GetEncoding("iso-8859-1"); //Only & only works
             _headerISO = ISO.GetString(_headerBytes);
@@ -88,13 +87,13 @@ namespace was.iRenew.mdextract
                     // bytes.
                     indx += 12;
                     actualVal -= 16;
-                    byte[] juna = new byte[actualVal];
+                    byte[] textBytes = new byte[actualVal];
                     int k = 0;
                     for (int i = indx; i < indx + actualVal; i++)
                     {
-                        juna[k++] = _headerBytes[i];
+                        textBytes[k++] = _headerBytes[i];
                     }
-                    returnVal = utf8.GetString(juna);
+                    returnVal = utf8.GetString(textBytes);
                 }
                 else
                 {

@@ -271,9 +271,9 @@ namespace was.id3reader
 
 					// Version 2 frames use a 3-byte big-endian size, e.g. 00 01 02 gives 256+2 =
 					// 258.
-					frameSize = ((int)a[0])<<16;
-					frameSize += ((int)a[1])<<8;
-					frameSize += ((int)a[2]);
+					frameSize = a[0]<<16;
+					frameSize += a[1]<<8;
+					frameSize += a[2];
 				}
 
 				// read flags 
@@ -343,7 +343,7 @@ namespace was.id3reader
 		{
 			foreach(byte chr in frameBytes)
 			{
-				int c = (int)chr;
+				int c = chr;
 
 				// A byte is never above 255, so only the lower bound and the 127-159 range reject.
 				if(c < 32 || c > 255)
