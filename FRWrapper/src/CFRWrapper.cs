@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.IO;
 
-using System.Runtime.CompilerServices;
-
 using was.ipod.carve;
 
 namespace FRWrapper
@@ -13,30 +11,11 @@ namespace FRWrapper
 
     public class CFRWrapper
     {
-        public event OnDeletedFileFoundDelegate OnDeletedFileFoundEvent
-        {
-            // Synchronized locks this instance, so adding and removing handlers from different
-            // threads cannot lose an update to the combined delegate.
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            add { OnDeletedFileFoundEventMulti = (OnDeletedFileFoundDelegate)Delegate.Combine(OnDeletedFileFoundEventMulti, value); }
-
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { OnDeletedFileFoundEventMulti = (OnDeletedFileFoundDelegate)Delegate.Remove(OnDeletedFileFoundEventMulti, value); }
-        }
-        private OnDeletedFileFoundDelegate OnDeletedFileFoundEventMulti;
+        public event OnDeletedFileFoundDelegate OnDeletedFileFoundEvent;
 
         private delegate void DeletedFileFoundDelegate(DeletedFileDetails dfd);        
-        public event EventHandler OnDeletedFileSearchComplete
-        {
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            add { OnDeletedFileSearchCompleteMulti = (EventHandler)Delegate.Combine(OnDeletedFileSearchCompleteMulti, value); }
-
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { OnDeletedFileSearchCompleteMulti = (EventHandler)Delegate.Remove(OnDeletedFileSearchCompleteMulti, value); }
-        }
+        public event EventHandler OnDeletedFileSearchComplete;
         private delegate void SearchCompleteDelegate();
-
-        private EventHandler OnDeletedFileSearchCompleteMulti;
 
         private was.ipod.carve.IPodFileCarve FR;
 
@@ -132,13 +111,13 @@ namespace FRWrapper
                         dfd.FileDate = fileDate;
                         dfd.FileAttrs = fileAttrs;
 
-                        if (OnDeletedFileFoundEventMulti != null && !_haltRequest)
+                        if (OnDeletedFileFoundEvent != null && !_haltRequest)
                         {
                             DeletedFileFoundEventArgs dffea = new DeletedFileFoundEventArgs();
                             dffea.FileDetails = dfd;
                             // Handlers run on the search thread, so any window code they touch
                             // must be marshalled to its own thread.
-                            OnDeletedFileFoundEventMulti(this, dffea);
+                            OnDeletedFileFoundEvent(this, dffea);
                         }
                         
                     }
@@ -146,9 +125,9 @@ namespace FRWrapper
 
                 // When the search is cancelled, completion is not signalled, so listeners can tell
                 // a finished search from a stopped one.
-                if (OnDeletedFileSearchCompleteMulti != null && !_haltRequest)
+                if (OnDeletedFileSearchComplete != null && !_haltRequest)
                 {
-                    OnDeletedFileSearchCompleteMulti(this, new EventArgs());
+                    OnDeletedFileSearchComplete(this, new EventArgs());
                 }
             }
             else
