@@ -175,10 +175,9 @@ namespace iRenew
         {
 
             //WM_SYSCOMMAND Notification
-            if (msg.Msg == 0x0112)
+            if (msg.Msg == (int)WindowMessages.wmSysCommand)
             {
-                IntPtr intCmd = msg.WParam;
-                int nCommand = intCmd.ToInt32();
+                int nCommand = msg.WParam.ToInt32();
                 if (nCommand == m_AboutID)
                 {
                     About about = new About();
@@ -579,12 +578,12 @@ namespace iRenew
                 DeletedFileInformation dfileInfo = new DeletedFileInformation();
                 dfileInfo.DFD = dffea.FileDetails;
 
-                string err = "";
+                string header = "";
 
                 // A 2000-byte header is fetched and validated first. Only a valid header marks the
                 // file recoverable and triggers the larger metadata read.
-                if (_fr.FetchFileHeader(dffea.FileDetails.Id, 2000, out err) &&
-                    MDExtract.IsValidHeader(err, fileType))
+                if (_fr.FetchFileHeader(dffea.FileDetails.Id, 2000, out header) &&
+                    MDExtract.IsValidHeader(header, fileType))
                 {
                     dfileInfo.Recoverability = true;
 
@@ -607,7 +606,7 @@ namespace iRenew
                         maxSize = dffea.FileDetails.FileSize - 1;
                     }
 
-                    Byte[] bytes = _fr.FetchFileHeaderWithBytes(dffea.FileDetails.Id, maxSize, out err);
+                    Byte[] bytes = _fr.FetchFileHeaderWithBytes(dffea.FileDetails.Id, maxSize, out header);
 
                     if (bytes != null)
                     {
@@ -908,7 +907,7 @@ namespace iRenew
             // tidied up, and may be held by the player; either error is ignored.
             try
             {
-                Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\pudt", true);
+                Directory.Delete(_tempPath, true);
             }
             catch (Exception)
             {
