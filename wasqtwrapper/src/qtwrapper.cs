@@ -79,8 +79,7 @@ namespace was.qtwrapper
 						// AudioVolume is a 0..1 float and the property speaks 0..256; 0.5 reads
 						// back as 128. Convert.ToInt16 throws above 32767, and the catch then
 						// returns 0.
-						int currentVol = Convert.ToInt16(((QTOLibrary.IQTMovie) axQTActiveXPlugin1.Movie).AudioVolume*256); 
-						return currentVol;
+						return Convert.ToInt16(((QTOLibrary.IQTMovie) axQTActiveXPlugin1.Movie).AudioVolume*256);
 					}
 					else return 0;
 				}
@@ -182,12 +181,7 @@ namespace was.qtwrapper
 			{
 				try
 				{
-					string tmpmovieval = "OK";
-					// tmpmovieval is always "OK", so only the Movie null check decides which
-					// branch runs.
-					if (tmpmovieval.IndexOf("Error")<0  && 
-						tmpmovieval.IndexOf("Loading")<0               && 
-						axQTActiveXPlugin1.Movie != null)
+					if (axQTActiveXPlugin1.Movie != null)
 					{
 						int timeMilliseconds = 0;
 						// Reports 0 while paused or stopped, even though the movie still holds a
