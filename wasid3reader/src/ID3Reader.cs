@@ -266,14 +266,14 @@ namespace was.id3reader
 				}
 				else
 				{
-					byte [] a = new byte[3];
-					ms.Read(a, 0, 3);
+					byte [] sizeBytes = new byte[3];
+					ms.Read(sizeBytes, 0, 3);
 
 					// Version 2 frames use a 3-byte big-endian size, e.g. 00 01 02 gives 256+2 =
 					// 258.
-					frameSize = a[0]<<16;
-					frameSize += a[1]<<8;
-					frameSize += a[2];
+					frameSize = sizeBytes[0]<<16;
+					frameSize += sizeBytes[1]<<8;
+					frameSize += sizeBytes[2];
 				}
 
 				// read flags 
@@ -305,7 +305,7 @@ namespace was.id3reader
 				{
 					case 0:
 						// try ISO8859-1
-						if(_isISO8559(ref bytes))
+						if(_isISO8859(ref bytes))
 							byteEncoding = Encoding.GetEncoding("iso-8859-1");
 						else
 							byteEncoding = Encoding.GetEncoding("SJIS");
@@ -339,7 +339,7 @@ namespace was.id3reader
 			}
 		}
 
-		bool _isISO8559(ref byte[] frameBytes)
+		bool _isISO8859(ref byte[] frameBytes)
 		{
 			foreach(byte chr in frameBytes)
 			{
