@@ -45,13 +45,13 @@ namespace iRenew
                     // RetainDevice runs on its own thread so a call that never returns cannot hang
                     // start-up; after 10000 ms (10 s) the thread is aborted and start-up carries
                     // on.
-                    Thread devRetHandle = new Thread(_devRetain);
-                    devRetHandle.Start();
+                    Thread retainThread = new Thread(_devRetain);
+                    retainThread.Start();
 
-                    if (!devRetHandle.Join(10000))
+                    if (!retainThread.Join(10000))
                     {
                         Console.WriteLine("IPServiceController : Cannot retain Device");
-                        devRetHandle.Abort();
+                        retainThread.Abort();
                     }                    
                 }
                 ItunesDevicePrefs prefs;
@@ -89,13 +89,13 @@ namespace iRenew
             {
                 // Same 10 s thread guard as the retain step; the drive letter is read whether or
                 // not mounting finished.
-                Thread devMntHandle = new Thread(_devMountThread);
+                Thread mountThread = new Thread(_devMountThread);
 
-                    devMntHandle.Start();
-                    if (!devMntHandle.Join(10000))
+                    mountThread.Start();
+                    if (!mountThread.Join(10000))
                     {
                         Console.WriteLine("IPServiceController : Unable to Mount Device");
-                        devMntHandle.Abort();
+                        mountThread.Abort();
                     }
                 string driveletter;
                 itdvs.GetDriveLetter(pDevHandle, out driveletter);
@@ -140,12 +140,12 @@ namespace iRenew
 
                                 }
 
-                                Thread devRelHandle = new Thread(_devRelease);
-                                devRelHandle.Start();
-                                if (!devRelHandle.Join(10000))
+                                Thread releaseThread = new Thread(_devRelease);
+                                releaseThread.Start();
+                                if (!releaseThread.Join(10000))
                                 {
                                     Console.WriteLine("IPServiceController : Unable to unmount device");
-                                    devRelHandle.Abort();
+                                    releaseThread.Abort();
                                 }
                             }
                         }
