@@ -97,10 +97,7 @@ namespace was.ipod.io
         /// </summary>
         public bool OpenLogicalDrive(string driveLetter)
         {
-            if (_deviceHandle != null && !_deviceHandle.IsClosed)
-            {
-                ClosePhysicalDrive();
-            }
+            ClosePhysicalDrive();
             _deviceHandle = ExternalMethods.CreateFile(@"\\.\" + driveLetter + ":", FileAccess.Read, FileShare.ReadWrite,
                 IntPtr.Zero, FileMode.Open, 0, IntPtr.Zero);
             if (_deviceHandle.IsInvalid)
