@@ -366,13 +366,14 @@ namespace was.ipod.carve
             uint sectorCount = (uint)System.Math.Ceiling((double)fileDetail.Size / (double)mapEntry._ipodIO.BytesPerSector);
             int bytesWritten = 0;
 
-            if (System.IO.File.Exists(path + "\\" + fileDetail.shortFileName))
-                System.IO.File.Delete(path + "\\" + fileDetail.shortFileName);
+            string filePath = path + "\\" + fileDetail.shortFileName;
+            if (System.IO.File.Exists(filePath))
+                System.IO.File.Delete(filePath);
             System.IO.FileStream fs = null;
             try
             {
 
-                fs = new System.IO.FileStream(path + "\\" + fileDetail.shortFileName, System.IO.FileMode.CreateNew);
+                fs = new System.IO.FileStream(filePath, System.IO.FileMode.CreateNew);
                 byte[] bBuffer = new byte[mapEntry._ipodIO.BytesPerSector];
                 System.IO.BinaryWriter bw = new System.IO.BinaryWriter(fs);
                 if (sectorCount > 0)
